@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -68,6 +70,83 @@ namespace Jalbeno.Update.Core.Tests
             Assert.Equal(large, File.ReadAllBytes(DestinationFile("Large.bin")));
             Assert.Equal(s_content, File.ReadAllBytes(DestinationFile("Small.txt")));
             Assert.Empty(m_errorBoxCaptions);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ExistingFileIsKeptOnlyWhenItsHashMatches(bool hashMatches)
+        {
+            var files = m_folder.WriteUpdate(("App.exe", s_content, UpdateFolder.Sha256(s_content)));
+            File.WriteAllBytes(DestinationFile("App.exe"), hashMatches ? s_content : new byte[] { 9 });
+            var mark = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            File.SetLastWriteTimeUtc(DestinationFile("App.exe"), mark);
+
+            Assert.Equal(DialogResult.OK, Download(files));
+
+            Assert.Equal(s_content, File.ReadAllBytes(DestinationFile("App.exe")));
+            Assert.Equal(hashMatches, File.GetLastWriteTimeUtc(DestinationFile("App.exe")) == mark);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WrongHashOrMissingSourceShowsErrorBoxAndCancels(bool sourceMissing)
+        {
+            var files = m_folder.WriteUpdate(("App.exe", sourceMissing ? null : s_content, UpdateFolder.Sha256(new byte[] { 9 })));
+
+            Assert.Equal(DialogResult.Cancel, Download(files));
+
+            Assert.Equal(new[] { StringResources.DownloadDialog_UnknownErrorCaption }, m_errorBoxCaptions);
+        }
+
+        [Fact]
+        public void CancelButtonStopsBeforeTheNextFile()
+        {
+            var files = m_folder.WriteUpdate(("First.txt", s_content, null), ("Second.txt", s_content, null));
+            var clicked = false;
+
+            var result = Download(files, dialog =>
+            {
+                if (!clicked)
+                {
+                    clicked = true;
+                    ((Button)dialog.Controls["btnCancel"]).PerformClick();
+                }
+            });
+
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.False(File.Exists(DestinationFile("Second.txt")));
+        }
+
+        [Fact]
+        public void CultureWithoutOwnResourcesGetsTheFormResources()
+        {
+            var uiCulture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var dialog = new DownloadDialog())
+                {
+                    Assert.Equal("Downloading update", dialog.Text);
+                    Assert.Equal("Cancel", dialog.Controls["btnCancel"].Text);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
+        }
+
+        [Theory]
+        [InlineData(10240, "Byte")]
+        [InlineData(10241, "KB")]
+        [InlineData(20971520, "MB")]
+        public void ConvertByteSizeTakesTheNextUnitAboveTenOfIt(long bytes, string expectedUnit)
+        {
+            string unit;
+            Tools.ConvertByteSize(bytes, out unit);
+            Assert.Equal(expectedUnit, unit);
         }
     }
 }
