@@ -125,8 +125,8 @@ namespace Jalbeno.Update.Core
             };
             webClient.DownloadFileCompleted += delegate(object sender, AsyncCompletedEventArgs args)
             {
-                downloading = false;
                 error = args.Error;
+                downloading = false;
                 if ((args.Error != null) || args.Cancelled)
                 {
                     try
@@ -154,6 +154,8 @@ namespace Jalbeno.Update.Core
                     webClient.CancelAsync();
                 }
             }
+
+            webClient.Dispose();
 
             if (error != null)
             {

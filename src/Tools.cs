@@ -40,6 +40,7 @@ namespace Jalbeno.Update.Core
         {
             int blocksize = 1024 * 1024;
             using (Stream source = File.OpenRead(filename))
+            using (var sha = SHA256.Create())
             {
                 var totalBytes = source.Length;
                 progress.Report(new HashState
@@ -50,7 +51,6 @@ namespace Jalbeno.Update.Core
                 byte[] buffer = new byte[blocksize];
                 int bytesRead = source.Read(buffer, 0, buffer.Length);
                 var processedBytes = (long)bytesRead;
-                var sha = SHA256.Create();
                 // Reads one block ahead, because a block is known to be last only when the next
                 // read returns 0, and the last block must go through TransformFinalBlock. A fresh
                 // buffer per read keeps the previous block intact. An empty file runs once with
