@@ -52,7 +52,7 @@ namespace Jalbeno.Update.Core
                         var progress = new HashStateProgress(worker, String.Format(StringResources.DownloadDialog_VerifyingFileHashOfExistingFile, sourceFile.FileName), m_downloadStateFormatText);
                         progress.Report(new HashState());
                         // Holds the status text on screen for half a second before hashing starts.
-                        System.Threading.Thread.Sleep(500);
+                        Thread.Sleep(500);
                         InternalVerifySha256Hash(destinationFilePath, sourceFile.Sha256Hash, progress, cancellationToken);
                         // InternalVerifySha256Hash returns normally when cancelled, so without
                         // this check a half-hashed file would count as verified.
@@ -71,7 +71,7 @@ namespace Jalbeno.Update.Core
 
                 var downloadProgress = new DownloadStateProgress(worker, string.Format(m_fileDownloadingFormatText, sourceFile.FileName), m_downloadStateFormatText);
                 downloadProgress.Report(new DownloadState());
-                System.Threading.Thread.Sleep(500);
+                Thread.Sleep(500);
                 // Download errors are not caught here. They end DoWork and reach
                 // worker_RunWorkerCompleted as e.Error.
                 UpdateProvider.DownloadFile(sourceFile, destinationFilePath, downloadProgress, cancellationToken);

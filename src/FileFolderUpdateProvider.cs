@@ -148,7 +148,7 @@ namespace Jalbeno.Update.Core
             // polled every 500 ms, and CancelAsync may be called more than once.
             while (downloading)
             {
-                System.Threading.Thread.Sleep(500);
+                Thread.Sleep(500);
                 if (cancellationToken.IsCancellationRequested)
                 {
                     webClient.CancelAsync();

@@ -30,7 +30,7 @@ namespace Jalbeno.Update.Core
             {
                 if (m_neutralResourcesCulture == null)
                 {
-                    m_neutralResourcesCulture = System.Resources.ResourceManager.GetNeutralResourcesLanguage(MainAssembly);
+                    m_neutralResourcesCulture = GetNeutralResourcesLanguage(MainAssembly);
                 }
 
                 // The neutral language lives in the base resource file, so it maps to
