@@ -47,11 +47,11 @@ namespace Jalbeno.Update.Core
                 // For example, 3 MiB hashed of 12 MiB gives 25. The text uses the same
                 // five-argument format as downloads.
                 var progressPercentage = (int)(value.BytesHashed * 100.0 / value.TotalBytesToHash);
-                string receivedUnit;
-                var bytesReceived = Tools.ConvertByteSize(value.BytesHashed, out receivedUnit);
-                string totalBytesToReceiveUnit;
-                var totalBytesToReceive = Tools.ConvertByteSize(value.TotalBytesToHash, out totalBytesToReceiveUnit);
-                var progressText = string.Format(m_progressTextFormat, progressPercentage, bytesReceived, totalBytesToReceive, receivedUnit, totalBytesToReceiveUnit);
+                string hashedUnit;
+                var bytesHashed = Tools.ConvertByteSize(value.BytesHashed, out hashedUnit);
+                string totalBytesToHashUnit;
+                var totalBytesToHash = Tools.ConvertByteSize(value.TotalBytesToHash, out totalBytesToHashUnit);
+                var progressText = string.Format(m_progressTextFormat, progressPercentage, bytesHashed, totalBytesToHash, hashedUnit, totalBytesToHashUnit);
                 var progress = new DownloadDialogProgressInfo
                 {
                     StatusText = m_statusText,
