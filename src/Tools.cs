@@ -57,14 +57,14 @@ namespace Jalbeno.Update.Core
                 // zero bytes.
                 do
                 {
-                    var buffercount = bytesRead;
-                    var buffer2 = buffer;
+                    var previousBytesRead = bytesRead;
+                    var previousBuffer = buffer;
                     buffer = new byte[blocksize];
                     bytesRead = source.Read(buffer, 0, buffer.Length);
                     processedBytes += bytesRead;
                     if (bytesRead > 0)
                     {
-                        sha.TransformBlock(buffer2, 0, buffercount, buffer2, 0);
+                        sha.TransformBlock(previousBuffer, 0, previousBytesRead, previousBuffer, 0);
                         progress.Report(new HashState
                         {
                             BytesHashed = processedBytes,
@@ -73,7 +73,7 @@ namespace Jalbeno.Update.Core
                     }
                     else
                     {
-                        sha.TransformFinalBlock(buffer2, 0, buffercount);
+                        sha.TransformFinalBlock(previousBuffer, 0, previousBytesRead);
                         progress.Report(new HashState
                         {
                             BytesHashed = totalBytes,
