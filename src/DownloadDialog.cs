@@ -13,7 +13,7 @@ namespace Jalbeno.Update.Core
     {
         private readonly string m_downloadStateFormatText;
         private readonly string m_fileDownloadingFormatText;
-        private CancellationTokenSource m_cancelationTokenSource;
+        private CancellationTokenSource m_cancellationTokenSource;
 
         public DownloadDialog()
         {
@@ -22,7 +22,7 @@ namespace Jalbeno.Update.Core
             // captured before any progress report overwrites the labels.
             m_downloadStateFormatText = lblDownloaded.Text;
             m_fileDownloadingFormatText = lblFile.Text;
-            m_cancelationTokenSource = new CancellationTokenSource();
+            m_cancellationTokenSource = new CancellationTokenSource();
         }
 
         public IEnumerable<DownloadFileInfo> SourceFiles { get; set; }
@@ -36,7 +36,7 @@ namespace Jalbeno.Update.Core
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             var worker = (BackgroundWorker)sender;
-            var cancellationToken = m_cancelationTokenSource.Token;
+            var cancellationToken = m_cancellationTokenSource.Token;
 
             foreach (var sourceFile in SourceFiles)
             {
@@ -178,7 +178,7 @@ namespace Jalbeno.Update.Core
         {
             // Only signals the token. The worker stops at its next check, so the dialog stays open
             // until the current hash block or the 500 ms download poll ends.
-            m_cancelationTokenSource.Cancel();
+            m_cancellationTokenSource.Cancel();
         }
     }
 }

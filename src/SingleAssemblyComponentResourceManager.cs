@@ -63,8 +63,8 @@ namespace Jalbeno.Update.Core
                 {
                     // A culture with no resources of its own gets the "en" set, cached under that
                     // culture.
-                    var culureInfo = new CultureInfo("en");
-                    resourceFileName = GetResourceFileName(culureInfo);
+                    var englishCulture = new CultureInfo("en");
+                    resourceFileName = GetResourceFileName(englishCulture);
                     stream = MainAssembly.GetManifestResourceStream(m_contextTypeInfo, resourceFileName);
                     if (stream != null)
                     {
