@@ -53,12 +53,12 @@ namespace Jalbeno.Update.Core
                 // Format arguments: {0} percent, {1} received, {2} total, {3} received unit, {4}
                 // total unit.
                 var progressText = string.Format(m_progressTextFormat, progressPercentage, bytesReceived, totalBytesToReceive, receivedUnit, totalBytesToReceiveUnit);
-                var progress = new DownloadDialogProgressInfo
-                {
-                    StatusText = m_statusText,
-                    ProgressText = progressText
-                };
-                m_backgroundWorker.ReportProgress(progressPercentage, progress);
+                m_backgroundWorker.ReportProgress(progressPercentage,
+                    new DownloadDialogProgressInfo
+                    {
+                        StatusText = m_statusText,
+                        ProgressText = progressText
+                    });
             }
         }
 

@@ -30,8 +30,7 @@ namespace Jalbeno.Update.Core
         {
             try
             {
-                var updateInfo = GetUpdateInfo();
-                return updateInfo.UpdateVersion;
+                return GetUpdateInfo().UpdateVersion;
             }
             catch (UpdateException)
             {
@@ -116,12 +115,11 @@ namespace Jalbeno.Update.Core
             var webClient = new WebClient();
             webClient.DownloadProgressChanged += delegate(object sender, DownloadProgressChangedEventArgs args)
             {
-                var state = new DownloadState
+                progress.Report(new DownloadState
                 {
                     BytesReceived = args.BytesReceived,
                     TotalBytesToReceive = args.TotalBytesToReceive
-                };
-                progress.Report(state);
+                });
             };
             webClient.DownloadFileCompleted += delegate(object sender, AsyncCompletedEventArgs args)
             {

@@ -52,12 +52,12 @@ namespace Jalbeno.Update.Core
                 string totalBytesToHashUnit;
                 var totalBytesToHash = Tools.ConvertByteSize(value.TotalBytesToHash, out totalBytesToHashUnit);
                 var progressText = string.Format(m_progressTextFormat, progressPercentage, bytesHashed, totalBytesToHash, hashedUnit, totalBytesToHashUnit);
-                var progress = new DownloadDialogProgressInfo
-                {
-                    StatusText = m_statusText,
-                    ProgressText = progressText
-                };
-                m_backgroundWorker.ReportProgress(progressPercentage, progress);
+                m_backgroundWorker.ReportProgress(progressPercentage,
+                    new DownloadDialogProgressInfo
+                    {
+                        StatusText = m_statusText,
+                        ProgressText = progressText
+                    });
             }
         }
 

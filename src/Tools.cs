@@ -50,7 +50,7 @@ namespace Jalbeno.Update.Core
                 });
                 byte[] buffer = new byte[blocksize];
                 int bytesRead = source.Read(buffer, 0, buffer.Length);
-                var processedBytes = (long)bytesRead;
+                long processedBytes = bytesRead;
                 // Reads one block ahead, because a block is known to be last only when the next
                 // read returns 0, and the last block must go through TransformFinalBlock. A fresh
                 // buffer per read keeps the previous block intact. An empty file runs once with
