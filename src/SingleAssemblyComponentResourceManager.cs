@@ -15,12 +15,12 @@ namespace Jalbeno.Update.Core
         : ComponentResourceManager
     {
         private CultureInfo m_neutralResourcesCulture;
-        private readonly Type m_contextTypeInfo;
+        private readonly Type m_contextType;
 
         public SingleAssemblyComponentResourceManager(Type t)
             : base(t)
         {
-            m_contextTypeInfo = t;
+            m_contextType = t;
         }
 
         protected override ResourceSet InternalGetResourceSet(CultureInfo culture, bool createIfNotExists, bool tryParents)
@@ -41,12 +41,12 @@ namespace Jalbeno.Update.Core
                 }
 
                 string resourceFileName = GetResourceFileName(culture);
-                Stream stream = MainAssembly.GetManifestResourceStream(m_contextTypeInfo, resourceFileName);
+                Stream stream = MainAssembly.GetManifestResourceStream(m_contextType, resourceFileName);
                 // A specific culture such as de-AT falls back to its parent de.
                 if (stream == null && culture.IsNeutralCulture == false)
                 {
                     resourceFileName = GetResourceFileName(culture.Parent);
-                    stream = MainAssembly.GetManifestResourceStream(m_contextTypeInfo, resourceFileName);
+                    stream = MainAssembly.GetManifestResourceStream(m_contextType, resourceFileName);
                 }
                 if (stream != null)
                 {
@@ -65,7 +65,7 @@ namespace Jalbeno.Update.Core
                     // culture.
                     var englishCulture = new CultureInfo("en");
                     resourceFileName = GetResourceFileName(englishCulture);
-                    stream = MainAssembly.GetManifestResourceStream(m_contextTypeInfo, resourceFileName);
+                    stream = MainAssembly.GetManifestResourceStream(m_contextType, resourceFileName);
                     if (stream != null)
                     {
                         resourceSet = new ResourceSet(stream);
